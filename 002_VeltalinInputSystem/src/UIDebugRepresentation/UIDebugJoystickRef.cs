@@ -21,6 +21,11 @@ namespace Veltalin.InputSystem.UIDebugRepresentation
         /// </summary>
         protected override void OnScriptEnable() { }
 
+        /// <summary>
+        /// Empty for the same reason: the base hides the images, which this variant may not assign.
+        /// </summary>
+        public override void EnableViusals(bool _enable) { }
+
         public override void ResetStickPosition()
         {
             horiText.text = string.Empty;

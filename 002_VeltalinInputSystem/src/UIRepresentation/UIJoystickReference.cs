@@ -23,7 +23,7 @@ namespace Veltalin.InputSystem.UIRepresentation
 
         private Color useableColor = new Color();
 
-        public void EnableViusals(bool _enable)
+        public virtual void EnableViusals(bool _enable)
         {
             background.enabled = _enable;
             stick.enabled = _enable;
