@@ -9,6 +9,22 @@ public class AdDownloaderTests : SceneTest
 {
     private static readonly string cachePath = Application.temporaryCachePath + "/cache/";
 
+    public AdDownloaderTests()
+    {
+        ClearCache();
+    }
+
+    public override void Dispose()
+    {
+        ClearCache();
+        base.Dispose();
+    }
+
+    private static void ClearCache()
+    {
+        if (Directory.Exists(cachePath)) { Directory.Delete(cachePath, true); }
+    }
+
     private static string CachedPath(string _url, string _extension)
     {
         return cachePath + Convert.ToHexStringLower(MD5.HashData(Encoding.UTF8.GetBytes(_url))) + _extension;
@@ -39,6 +55,7 @@ public class AdDownloaderTests : SceneTest
         File.WriteAllBytes(source, new byte[] { 1, 2, 3, 10 });
 
         Download(url, out string error, out string filePath);
+        File.Delete(source);
 
         Assert.Null(error);
         Assert.Equal(CachedPath(url, ".mp4"), filePath);
@@ -59,7 +76,6 @@ public class AdDownloaderTests : SceneTest
 
     private string[] CacheFiles(params int[] _megabytes)
     {
-        if (Directory.Exists(cachePath)) { Directory.Delete(cachePath, true); }
         Directory.CreateDirectory(cachePath);
         string[] paths = new string[_megabytes.Length];
         for (int i = 0; i < paths.Length; i++)

@@ -23,7 +23,7 @@ public abstract class SceneTest : IDisposable
         events = Host.Create<EventSystem>();
     }
 
-    public void Dispose()
+    public virtual void Dispose()
     {
         Host.UnloadScene();
     }
