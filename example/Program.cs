@@ -38,14 +38,7 @@ public static class Program
         {
             manager.StartCoroutine(AdDownloader.StartDownload(args[0], (string error, string fileUrl, string filePath) =>
                 Console.WriteLine(error != null ? "download failed: " + error : "downloaded to " + filePath)));
-            try
-            {
-                AdDownloader.PruneCachedFiles(manager, (string error) => Console.WriteLine("prune finished"));
-            }
-            catch (Exception e)
-            {
-                Console.Error.WriteLine("prune failed: " + e.Message);
-            }
+            AdDownloader.PruneCachedFiles(manager, (string error) => Console.WriteLine("prune finished"));
         }
 
         string line;

@@ -113,6 +113,9 @@ public class AdDownloaderTests : SceneTest
     [Fact]
     public void PruneAtOrBelowFiftyMegabytesDeletesNothing()
     {
+        // On a first run no download has made the cache folder yet.
+        Assert.Null(Prune());
+
         string[] paths = CacheFiles(20, 30);
 
         Assert.Null(Prune());

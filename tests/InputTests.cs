@@ -83,6 +83,10 @@ public class JoystickDisplayTests : SceneTest
         display.UpdateStickPosition(new Vector2(0.1f, 0f));
         Assert.Equal(0.5f, image.color.a, 5);
 
+        // Disabled and enabled again while deflected and faded, it keeps its rest position and alpha.
+        display.enabled = false;
+        display.enabled = true;
+
         display.ResetStickPosition();
         Assert.Equal(new Vector2(5f, 7f), (Vector2)image.transform.localPosition);
         Assert.Equal(0.8f, background.color.a, 5);

@@ -120,6 +120,7 @@ internal class AdDownloader
     {
         long cacheSize = 0L;
         // Check cached files in cache directory
+        AdDownloader.CreateCacheDirectory();
         string cachePath = AdDownloader.GetCachePath();
         DirectoryInfo directoryInfo = new DirectoryInfo(cachePath);
         FileInfo[] fileInfos = directoryInfo.GetFiles();

@@ -17,6 +17,7 @@ namespace Veltalin.InputSystem.UIRepresentation
         private float maxStickAlpha;
 
         private Vector2 startVector;
+        private bool restCaptured;
 
         [SerializeField]
         private float movementMultiplicator = 30f;
@@ -36,8 +37,11 @@ namespace Veltalin.InputSystem.UIRepresentation
 
         protected virtual void OnScriptEnable()
         {
-            // The rest position and full alpha are captured on every enable. If it is re-enabled
-            // while faded, the faded alpha becomes the new maximum.
+            // The rest position and full alpha are captured on the first enable only, so a view
+            // disabled while deflected or faded keeps them.
+            if (restCaptured) { return; }
+
+            restCaptured = true;
             startVector = stick.transform.localPosition;
             maxBackgroundAlpha = background.color.a;
             maxStickAlpha = stick.color.a;
