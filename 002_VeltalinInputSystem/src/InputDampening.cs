@@ -47,7 +47,7 @@ namespace Veltalin.InputSystem
             // Reads IsActive from the joystick, not from this component's own state.
             if (joystick.IsActive)
             {
-                if(additionalFollow && !joystick.IsFollowing && !joystick.IsFollowing)
+                if(additionalFollow && !joystick.IsFollowing)
                 {
                     joystick.ManipulatedFollow(followModification * ClampedVelocity());
                 }
