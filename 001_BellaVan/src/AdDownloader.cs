@@ -126,8 +126,7 @@ internal class AdDownloader
         FileInfo[] fileInfos = directoryInfo.GetFiles();
         // Sorts oldest write time first, so the loop below deletes the oldest files first.
         Array.Sort(fileInfos, (FileInfo f1, FileInfo f2) => {
-            var lastWriteTime = f1.LastWriteTime;
-            return lastWriteTime.CompareTo(f2.LastWriteTime);
+            return f1.LastWriteTime.CompareTo(f2.LastWriteTime);
         });
 
         foreach (FileInfo f in fileInfos)
